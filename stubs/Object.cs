@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): objects, game objects, components, transforms and
 // the messages that behaviours receive. Only the members that the game's scripts call.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -307,7 +308,7 @@ namespace UnityEngine
 		Self
 	}
 
-	public class Transform : Component
+	public class Transform : Component, IEnumerable
 	{
 		Transform m_parent;
 		internal List<Transform> m_children = new List<Transform>();
@@ -375,6 +376,11 @@ namespace UnityEngine
 		public Transform FindChild(string name)
 		{
 			return Find(name);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return m_children.ToArray().GetEnumerator();
 		}
 	}
 
