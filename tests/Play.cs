@@ -83,21 +83,27 @@ static class Play
 		return Run("tap " + p.x + " " + p.y);
 	}
 
-	// Swaps the bottom row by taps until each cube stands under the top cube of its colour.
+	// Swaps the bottom row by taps until each cube stands under the top cube of its colour
+	// (a pair that lines up early speeds up and may melt away meanwhile).
 	public static string Solve()
 	{
 		string output = "";
 		for (int column = 0; column < 5; column++)
 		{
-			ShapeBrain bottom = Cubes(1).First(b => b.m_rowNo == 0 && b.m_columnNo == column);
-			ShapeBrain top = Above(bottom);
-			if (bottom.m_colorNo != top.m_colorNo)
+			ShapeBrain bottom = Cubes(1).FirstOrDefault(b => b.m_rowNo == 0 && b.m_columnNo == column);
+			if (bottom != null && bottom.m_colorNo != Above(bottom).m_colorNo)
 			{
-				ShapeBrain other = Cubes(1).First(b => b.m_columnNo > bottom.m_columnNo && b.m_colorNo == top.m_colorNo);
+				ShapeBrain other = Cubes(1).First(b => b.m_columnNo > bottom.m_columnNo && b.m_colorNo == Above(bottom).m_colorNo && b.m_colorNo != Above(b).m_colorNo);
 				output += Tap(bottom) + Tap(other) + Run("wait 20");
 			}
 		}
 		return output;
+	}
+
+	// Waits for the next level's cubes to be built and started.
+	public static string NextLevel()
+	{
+		return WaitUntil(() => Cubes(1).Count == 5, 60) + Run("wait 2");
 	}
 
 	// Runs frames until the condition holds, at most the given number.

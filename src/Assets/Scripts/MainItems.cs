@@ -37,7 +37,7 @@ public class MainItems : MonoBehaviour
 	{
 		int slowDownCount, helpCount;
 		
-		if(PlayerPrefs.GetString("Key") == "jalnoro studio swap to match color")
+		if(PlayerPrefs.GetString("Key") == "sample studio swap to match color")
 		{
 			slowDownCount = PlayerPrefs.GetInt("ItemSlowDownCount");
 			helpCount = PlayerPrefs.GetInt("ItemHelpCount");

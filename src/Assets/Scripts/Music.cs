@@ -28,6 +28,7 @@ public class Music : MonoBehaviour
 
 	public void Play_Game()
 	{
+		Play(m_acGame);
 	}
 	
 	private void Play(AudioClip audioClip, float volume = 1)
