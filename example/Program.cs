@@ -77,7 +77,7 @@ public static class Program
 	static void Show()
 	{
 		Console.WriteLine("level " + Application.loadedLevel);
-		foreach (GameObject go in EngineHost.objects.Where(o => o.activeInHierarchy))
+		foreach (GameObject go in EngineHost.objects.Where(o => o.activeInHierarchy && (o.transform.parent == null || o.transform.parent.GetComponent<Numbers>() == null)))
 		{
 			Vector3 p = go.transform.position;
 			Vector3 s = Camera.main.WorldToScreenPoint(p);

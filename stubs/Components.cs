@@ -184,14 +184,12 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float duration = 1;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		float m_aliveUntil;
 
 		internal override void OnAwake()
 		{
-			if (playOnAwake)
-				Play();
+			Play();
 		}
 
 		public void Play()

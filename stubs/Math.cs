@@ -14,11 +14,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("0.000") + ", " + y.ToString("0.000") + ")";
-		}
 	}
 
 	public struct Vector3

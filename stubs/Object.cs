@@ -97,15 +97,6 @@ namespace UnityEngine
 		{
 			Destroy(obj);
 		}
-
-		public override bool Equals(object other)
-		{
-			return base.Equals(other);
-		}
-		public override int GetHashCode()
-		{
-			return base.GetHashCode();
-		}
 	}
 
 	public sealed class GameObject : Object
