@@ -183,7 +183,7 @@ namespace UnityEngine
 	// Emits for its duration after Play; effects play when they enter a level.
 	public class ParticleSystem : Component
 	{
-		public float duration = 1;
+		float duration = 1;
 		public bool isPlaying { get; private set; }
 		float m_aliveUntil;
 

@@ -295,7 +295,7 @@ namespace UnityEngine
 	// A plain orthographic camera looking along z.
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 8;
+		float orthographicSize = 8;
 
 		public static Camera main
 		{
