@@ -110,19 +110,7 @@ namespace UnityEngine
 
 		public Bounds bounds
 		{
-			get
-			{
-				if (m_vertices.Length == 0)
-					return new Bounds();
-				Vector3 min = m_vertices[0];
-				Vector3 max = m_vertices[0];
-				foreach (Vector3 v in m_vertices)
-				{
-					min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-					max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-				}
-				return new Bounds((min + max) / 2, (max - min) / 2);
-			}
+			get { return m_vertices.Length == 0 ? new Bounds() : Bounds.Enclosing(m_vertices); }
 		}
 
 		// The built-in unit cube: four vertices a face, each face its own UV square.

@@ -415,15 +415,7 @@ namespace UnityEngine
 	{
 		internal override Bounds WorldBounds()
 		{
-			Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			Vector3 max = min * -1;
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 p = transform.TransformPoint(new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f));
-				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-			}
-			return new Bounds((min + max) / 2, (max - min) / 2);
+			return Bounds.Enclosing(Enumerable.Range(0, 8).Select(i => transform.TransformPoint(new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f))));
 		}
 	}
 

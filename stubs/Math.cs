@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): vectors, rotations, colours and the maths helpers
 // that the game's scripts call.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -171,6 +172,19 @@ namespace UnityEngine
 		{
 			this.center = center;
 			this.extents = extents;
+		}
+
+		// The smallest box holding every point.
+		internal static Bounds Enclosing(IEnumerable<Vector3> points)
+		{
+			Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			Vector3 max = min * -1;
+			foreach (Vector3 p in points)
+			{
+				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+			}
+			return new Bounds((min + max) / 2, (max - min) / 2);
 		}
 	}
 
