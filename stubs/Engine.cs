@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the frame loop and level loading, time, input,
-// application, screen, player prefs, resources, logging, camera and physics. EngineHost is the
-// stand-in's own face to the host program (Unity's player); the rest are the engine's members
-// that the game's scripts call.
+// application, screen, player prefs (kept in a file on the stand-in's device), resources, logging,
+// camera and physics. EngineHost is the stand-in's own face to the host program (Unity's player);
+// the rest are the engine's members that the game's scripts call.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -238,32 +238,54 @@ namespace UnityEngine
 		public static int height { get { return 800; } }
 	}
 
-	// Kept in memory for the run.
+	// Kept on the stand-in's device (EngineHost.deviceRoot) in one plain file, a line a key:
+	// "name<tab>int|string<tab>value". Each call reads it, each change writes it, so that a new
+	// start of the program reads what a run saved.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> s_values = new Dictionary<string, object>();
+		static string file { get { return Path.Combine(EngineHost.deviceRoot, "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, object> Read()
+		{
+			Dictionary<string, object> values = new Dictionary<string, object>();
+			if (File.Exists(file))
+				foreach (string[] v in File.ReadAllLines(file).Select(line => line.Split('\t', 3)))
+					values[v[0]] = v[1] == "int" ? (object)int.Parse(v[2]) : v[2];
+			return values;
+		}
+
+		static void Write(string key, object value)
+		{
+			Dictionary<string, object> values = Read();
+			if (key == null)
+				values.Clear();
+			else
+				values[key] = value;
+			Directory.CreateDirectory(EngineHost.deviceRoot);
+			File.WriteAllLines(file, values.Select(v => v.Key + "\t" + (v.Value is int ? "int" : "string") + "\t" + v.Value));
+		}
 
 		public static string GetString(string key)
 		{
 			object v;
-			return s_values.TryGetValue(key, out v) && v is string ? (string)v : "";
+			return Read().TryGetValue(key, out v) && v is string ? (string)v : "";
 		}
 		public static int GetInt(string key)
 		{
 			object v;
-			return s_values.TryGetValue(key, out v) && v is int ? (int)v : 0;
+			return Read().TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 		public static void SetString(string key, string value)
 		{
-			s_values[key] = value;
+			Write(key, value);
 		}
 		public static void SetInt(string key, int value)
 		{
-			s_values[key] = value;
+			Write(key, value);
 		}
 		public static void DeleteAll()
 		{
-			s_values.Clear();
+			Write(null, null);
 		}
 	}
 

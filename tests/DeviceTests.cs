@@ -46,8 +46,8 @@ public class DeviceTests
 	[Fact]
 	public void ScreenshotWritesPngToCameraFolderOnAndroidAndToDataPathOnIPhone()
 	{
-		EngineHost.deviceRoot = Path.Combine(Path.GetTempPath(), "swaptomatchcolor-test-" + System.Guid.NewGuid());
 		Play.StartGame("Easy");
+		EngineHost.deviceRoot = Path.Combine(Path.GetTempPath(), "swaptomatchcolor-test-" + System.Guid.NewGuid());
 		string output = Play.Run("press Take");
 		string shot = Directory.GetFiles(Path.Combine(EngineHost.deviceRoot, "DCIM", "Camera")).Single();
 		Assert.Matches(@"Screenshot\d+\.png$", shot);

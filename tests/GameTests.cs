@@ -192,11 +192,22 @@ public class GameTests
 	}
 
 	[Fact]
-	public void EscapeInGameSavesAndQuits()
+	public void EscapeInGameSavesAndQuitsAndANewStartReadsTheSaves()
 	{
 		Play.StartGame("Hard");
+		Play.Solve();
+		Play.WaitUntil(() => Play.Cubes(1).Count == 0);
+		Play.NextLevel();
+		Play.Run("press ItemHelpButtonPressed");
+		MainGame game = Play.Find<MainGame>();
+		string hiScore = Play.Digits(game.m_hiScoreNumbers);
+		Assert.NotEqual("0-------", hiScore);
 		Assert.Contains("Application.Quit", Play.Run("key Escape"));
 		Assert.Equal("sample studio swap to match color", PlayerPrefs.GetString("Key"));
-		Assert.Equal(3, PlayerPrefs.GetInt("ItemHelpCount"));
+		Assert.Equal(2, PlayerPrefs.GetInt("ItemHelpCount"));
+
+		string output = Play.NewStart("press StartButtonPressed", "wait 40", "press HardButtonPressed", "wait 40", "press OkButtonPressed", "wait 40", "show");
+		Assert.Matches("\nHiScore .* digits " + hiScore, output);
+		Assert.Matches("\nItemHelp .* digits -29-", output);
 	}
 }

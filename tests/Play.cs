@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,14 +13,35 @@ using Xunit;
 // Drives the example as a user would: a fresh launch, typed commands, and what they printed.
 static class Play
 {
+	// The tests' own temp folder, beside the build output, holds their stand-in device: a user's
+	// saves stay untouched.
+	static readonly string s_temp = Path.Combine(AppContext.BaseDirectory, "tmp");
+
 	public static string Launch()
 	{
+		EngineHost.deviceRoot = Path.Combine(s_temp, "swaptomatchcolor-device");
 		PlayerPrefs.DeleteAll();
 		Advertisement.ready = true;
 		Advertisement.result = ShowResult.Finished;
 		ApplicationVariables.m_bShowBackButton = false;
 		typeof(MainGame).GetField("m_bItemAlreadyUsed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		return Capture(Program.Start);
+	}
+
+	// A new start of the program, in a process of its own on the tests' device: what it printed.
+	public static string NewStart(params string[] commands)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+		start.Environment["TMPDIR"] = s_temp;
+		start.RedirectStandardInput = start.RedirectStandardOutput = true;
+		using (Process program = Process.Start(start))
+		{
+			program.StandardInput.Write(string.Join("\n", commands) + "\n");
+			program.StandardInput.Close();
+			string output = program.StandardOutput.ReadToEnd();
+			program.WaitForExit();
+			return output;
+		}
 	}
 
 	public static string Run(params string[] commands)
