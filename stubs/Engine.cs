@@ -254,15 +254,17 @@ namespace UnityEngine
 			return values;
 		}
 
-		static void Write(string key, object value)
+		static void Write(Dictionary<string, object> values)
 		{
-			Dictionary<string, object> values = Read();
-			if (key == null)
-				values.Clear();
-			else
-				values[key] = value;
 			Directory.CreateDirectory(EngineHost.deviceRoot);
 			File.WriteAllLines(file, values.Select(v => v.Key + "\t" + (v.Value is int ? "int" : "string") + "\t" + v.Value));
+		}
+
+		static void Set(string key, object value)
+		{
+			Dictionary<string, object> values = Read();
+			values[key] = value;
+			Write(values);
 		}
 
 		public static string GetString(string key)
@@ -277,15 +279,15 @@ namespace UnityEngine
 		}
 		public static void SetString(string key, string value)
 		{
-			Write(key, value);
+			Set(key, value);
 		}
 		public static void SetInt(string key, int value)
 		{
-			Write(key, value);
+			Set(key, value);
 		}
 		public static void DeleteAll()
 		{
-			Write(null, null);
+			Write(new Dictionary<string, object>());
 		}
 	}
 
