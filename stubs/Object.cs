@@ -291,6 +291,8 @@ namespace UnityEngine
 		internal override void OnAwake()
 		{
 			Message("Awake", null);
+			// As in Unity, a script also hears that the application is not paused as it starts.
+			Message("OnApplicationPause", false);
 		}
 	}
 

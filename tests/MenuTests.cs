@@ -77,9 +77,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void EscapeOrPauseQuitsOnAndroidOnly()
+	public void EscapeOrPauseQuitsOnAndroidOnlyAndAStartOrResumeDoesNot()
 	{
-		Play.Launch();
+		Assert.DoesNotContain("Application.Quit", Play.Launch() + Play.Run("press ItemsButtonPressed", "wait 40", "press GoGetItemButtonPressed", "wait 40"));
+		Assert.Equal(5, Application.loadedLevel);
 		Application.platform = RuntimePlatform.WindowsEditor;
 		Play.Run("key Escape", "pause");
 		Assert.False(EngineHost.quit);

@@ -66,9 +66,9 @@ public class MainAds : MonoBehaviour
 		}
 	}
 
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit ();
 		}

@@ -68,9 +68,9 @@ public class MainHow : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit();
 		}

@@ -107,9 +107,9 @@ public class MainItems : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit();
 		}

@@ -70,9 +70,9 @@ public class MainSelect : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit();
 		}

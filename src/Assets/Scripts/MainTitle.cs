@@ -111,9 +111,9 @@ public class MainTitle : MonoBehaviour
 		}
 	}
 	
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit();
 		}

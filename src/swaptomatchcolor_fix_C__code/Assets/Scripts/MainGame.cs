@@ -1149,9 +1149,9 @@ public class MainGame : MonoBehaviour
 		}
 	}
 
-	private void OnApplicationPause()
+	private void OnApplicationPause(bool pauseStatus)
 	{
-		if (Application.platform == RuntimePlatform.Android)
+		if (pauseStatus && Application.platform == RuntimePlatform.Android)
 		{
 			Quit();
 		}
