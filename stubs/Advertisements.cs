@@ -1,6 +1,6 @@
 // Stand-in for the Unity Ads service (UnityEngine.Advertisements). No ad is fetched or shown:
-// once initialized an ad is ready and Show answers Finished. Only a test's own call sets
-// `ready` or `result` to another value.
+// the service is supported, once initialized an ad is ready and Show answers Finished. Only a
+// test's own call sets `supported`, `ready` or `result` to another value.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -8,12 +8,13 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool allowPrecache;
+		public static bool supported = true;
 		public static bool ready = true;
 		public static ShowResult result = ShowResult.Finished;
 
 		public static bool isSupported
 		{
-			get { return true; }
+			get { return supported; }
 		}
 
 		public static bool isInitialized { get; private set; }

@@ -31,7 +31,7 @@ public class DeviceTests
 	}
 
 	[Fact]
-	public void AdNotReadyTimesOutAfterTenSecondsAsFailed()
+	public void AdNotReadyTimesOutAfterTenSecondsAsFailedAndNotSupportedFailsAtOnce()
 	{
 		GoGetItem(ShowResult.Finished, false);
 		ApplicationVariables.m_adsResult = 0;
@@ -39,6 +39,13 @@ public class DeviceTests
 		for (; Application.loadedLevel == 2 && frames < 700; frames++)
 			Play.Run("wait 1");
 		Assert.InRange(frames, 600, 602);
+		Assert.Equal(2, ApplicationVariables.m_adsResult);
+		Assert.Equal(5, Application.loadedLevel);
+
+		Play.Launch();
+		Advertisement.supported = false;
+		ApplicationVariables.m_adsResult = 0;
+		Assert.Contains("Platform not supported", Play.Run("press ItemsButtonPressed", "wait 40", "press GoGetItemButtonPressed", "wait 40"));
 		Assert.Equal(2, ApplicationVariables.m_adsResult);
 		Assert.Equal(5, Application.loadedLevel);
 	}

@@ -21,6 +21,7 @@ static class Play
 	{
 		EngineHost.deviceRoot = Path.Combine(s_temp, "swaptomatchcolor-device");
 		PlayerPrefs.DeleteAll();
+		Advertisement.supported = true;
 		Advertisement.ready = true;
 		Advertisement.result = ShowResult.Finished;
 		ApplicationVariables.m_bShowBackButton = false;

@@ -69,6 +69,11 @@ public class UnityAds : MonoBehaviour
 				return;
 			}
 		}
+		else
+		{
+			ApplicationVariables.m_adsResult = 2;
+			Application.LoadLevel(5);
+		}
 
 		m_bAds = false;
 	}
