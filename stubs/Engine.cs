@@ -201,8 +201,11 @@ namespace UnityEngine
 			}
 		}
 
+		// As on a phone, the file name is taken inside the persistent data path.
 		public static void CaptureScreenshot(string filename)
 		{
+			if (platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer)
+				filename = persistentDataPath + "/" + filename;
 			Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
 			texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 			File.WriteAllBytes(filename, texture.EncodeToPNG());

@@ -53,7 +53,7 @@ public class Screenshot : MonoBehaviour
 		}
 		else if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			Application.CaptureScreenshot(Application.persistentDataPath + "/" + fileName);
+			Application.CaptureScreenshot(fileName);
 		}
 	}
 	
