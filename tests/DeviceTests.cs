@@ -8,9 +8,10 @@ using Xunit;
 public class DeviceTests
 {
 	// Title -> Items -> Go get item -> the ad level, with the ad service set to answer so.
-	static string GoGetItem(ShowResult result, bool ready)
+	static string GoGetItem(ShowResult result, bool ready, bool supported = true)
 	{
 		Play.Launch();
+		Advertisement.supported = supported;
 		Advertisement.result = result;
 		Advertisement.ready = ready;
 		return Play.Run("press ItemsButtonPressed", "wait 40", "press GoGetItemButtonPressed") + Play.WaitUntil(() => Application.loadedLevel == 2, 40);
@@ -42,10 +43,9 @@ public class DeviceTests
 		Assert.Equal(2, ApplicationVariables.m_adsResult);
 		Assert.Equal(5, Application.loadedLevel);
 
-		Play.Launch();
-		Advertisement.supported = false;
+		Assert.Contains("Platform not supported", GoGetItem(ShowResult.Finished, true, false));
 		ApplicationVariables.m_adsResult = 0;
-		Assert.Contains("Platform not supported", Play.Run("press ItemsButtonPressed", "wait 40", "press GoGetItemButtonPressed", "wait 40"));
+		Play.Run("wait 1");
 		Assert.Equal(2, ApplicationVariables.m_adsResult);
 		Assert.Equal(5, Application.loadedLevel);
 	}
