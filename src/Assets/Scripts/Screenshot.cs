@@ -44,12 +44,12 @@ public class Screenshot : MonoBehaviour
 			string path = Application.persistentDataPath + "/../../../../DCIM/Camera/";
 			File.WriteAllBytes(path + fileName, bytes);
 
-			AndroidJavaClass m_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject unityActivity = m_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");  
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");  
 			AndroidJavaObject unityAppContext = unityActivity.Call<AndroidJavaObject>("getApplicationContext");      
 			// scan
-			AndroidJavaClass m_UnityARPlayerHelperActivity = new AndroidJavaClass("android.media.MediaScannerConnection");
-			m_UnityARPlayerHelperActivity.CallStatic("scanFile", new object[]{unityAppContext, new string[]{path + fileName}, null, null}); 
+			AndroidJavaClass mediaScannerConnection = new AndroidJavaClass("android.media.MediaScannerConnection");
+			mediaScannerConnection.CallStatic("scanFile", new object[]{unityAppContext, new string[]{path + fileName}, null, null}); 
 		}
 		else if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
