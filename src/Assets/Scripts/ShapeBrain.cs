@@ -347,20 +347,16 @@ public class ShapeBrain : MonoBehaviour
 		if(!m_bParabola)
 			return;
 
-		float time = 4.0f * Time.deltaTime;
-		
-		m_parabolaTime += time;
+		m_parabolaTime += 4.0f * Time.deltaTime;
 		
 		m_parabolaStartPos.y += m_moveY;
 		m_parabolaEndPos.y += m_moveY;
 		
-		Vector3 a = new Vector3(m_parabolaStartPos.x, m_parabolaStartPos.y, m_parabolaStartPos.z);
-		Vector3 b = new Vector3(m_parabolaEndPos.x, m_parabolaEndPos.y, m_parabolaEndPos.z);
-		transform.parent.position = GetParabola(a, b, -2.0f, m_parabolaTime);
+		transform.parent.position = GetParabola(m_parabolaStartPos, m_parabolaEndPos, -2.0f, m_parabolaTime);
 		
 		if(m_parabolaTime >= 1.0f)
 		{
-			transform.parent.position = new Vector3(m_parabolaEndPos.x, m_parabolaEndPos.y, m_parabolaEndPos.z);
+			transform.parent.position = m_parabolaEndPos;
 
 			m_bParabolaDone = true;
 
@@ -395,8 +391,7 @@ public class ShapeBrain : MonoBehaviour
 			return;
 		}
 		
-		Ray ray = new Ray(new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z), 
-											new Vector3(0.0f, distance, 0.0f));
+		Ray ray = new Ray(transform.parent.position, new Vector3(0.0f, distance, 0.0f));
 		
 		RaycastHit hit;
 		
