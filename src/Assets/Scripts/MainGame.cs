@@ -765,8 +765,8 @@ public class MainGame : MonoBehaviour
 		};
 		
 		m_levelPassCount = width * height;
-		int[] one = new int[m_levelPassCount];
-		int[] sort = new int[one.Length];
+		int[] topColorNos = new int[m_levelPassCount];
+		int[] sort = new int[topColorNos.Length];
 		
 		int colorIndex;
 		int i;
@@ -786,12 +786,12 @@ public class MainGame : MonoBehaviour
 			
 			last = colorCount;
 			
-			for (i = 0; i < one.Length; i++)
+			for (i = 0; i < topColorNos.Length; i++)
 			{
 				colorIndex = Random.Range(0, colorCount);
 				if (colorIndex != last)
 				{
-					one[i] = sort[i] = colorIndex;
+					topColorNos[i] = sort[i] = colorIndex;
 					
 					last = colorIndex;
 				}
@@ -831,40 +831,40 @@ public class MainGame : MonoBehaviour
 			}
 		} while (redo);
 		
-		int[] two = new int[one.Length];
+		int[] bottomColorNos = new int[topColorNos.Length];
 		
 		do
 		{
 			redo = false;
 			
 			// init
-			for (i = 0; i < two.Length; i++)
+			for (i = 0; i < bottomColorNos.Length; i++)
 			{
-				two[i] = -1;
+				bottomColorNos[i] = -1;
 			}
 			
-			for (i = 0; i < two.Length; i++)
+			for (i = 0; i < bottomColorNos.Length; i++)
 			{
 				last = 0;
-				for (colorIndex = 0; colorIndex < two.Length; colorIndex++)
+				for (colorIndex = 0; colorIndex < bottomColorNos.Length; colorIndex++)
 				{
-					if (two[colorIndex] == -1)
+					if (bottomColorNos[colorIndex] == -1)
 					{
 						sort[last++] = colorIndex;
 					}
 				}
-				two[sort[Random.Range(0, last)]] = one[i];
+				bottomColorNos[sort[Random.Range(0, last)]] = topColorNos[i];
 			}
 			
 			last = 0;
-			for (i = 0; i < one.Length; i++)
+			for (i = 0; i < topColorNos.Length; i++)
 			{
-				if (one[i] == two[i])
+				if (topColorNos[i] == bottomColorNos[i])
 				{
 					last++;
 				}
 			}
-			if ((float)last / one.Length * 100 > 30)
+			if ((float)last / topColorNos.Length * 100 > 30)
 			{
 				redo = true;
 			}
@@ -887,51 +887,51 @@ public class MainGame : MonoBehaviour
 		
 		int v = 0;
 		int w = 0;
-		GameObject goOne;
-		GameObject goTwo;
+		GameObject goTop;
+		GameObject goBottom;
 		for (i = 0; i < height; i++)
 		{
 			for (int j = 0; j < width; j++)
 			{
-				goOne = Instantiate(prefabs[0]) as GameObject;
-				goTwo = Instantiate(prefabs[0]) as GameObject;
-				if (goOne == null || goTwo == null)
+				goTop = Instantiate(prefabs[0]) as GameObject;
+				goBottom = Instantiate(prefabs[0]) as GameObject;
+				if (goTop == null || goBottom == null)
 				{
 					return;
 				}
 				
-				goOne.transform.position = new Vector3(offsetX + j * (scale + paddingX), offsetY + i * (scale + paddingX), 0);
-				goOne.transform.rotation = Quaternion.identity;
-				goOne.transform.localScale = new Vector3(scale, scale, scale);
-				goOne.transform.FindChild(GetShapeName(goOne)).renderer.material.color = colorList[one[v]];
-				goOne.transform.FindChild(GetShapeName(goOne)).renderer.material.shader = Shader.Find("Diffuse");
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_uniqueNo = w++;
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_colorNo = one[v];
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_shapeType = 0;
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_direction = -1;
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_moveSpeed = m_gameSpeed;
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_rowNo = i;
-				goOne.transform.FindChild(GetShapeName(goOne)).GetComponent<ShapeBrain>().m_columnNo = j;
-				goOne.SetActive(true);
+				goTop.transform.position = new Vector3(offsetX + j * (scale + paddingX), offsetY + i * (scale + paddingX), 0);
+				goTop.transform.rotation = Quaternion.identity;
+				goTop.transform.localScale = new Vector3(scale, scale, scale);
+				goTop.transform.FindChild(GetShapeName(goTop)).renderer.material.color = colorList[topColorNos[v]];
+				goTop.transform.FindChild(GetShapeName(goTop)).renderer.material.shader = Shader.Find("Diffuse");
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_uniqueNo = w++;
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_colorNo = topColorNos[v];
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_shapeType = 0;
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_direction = -1;
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_moveSpeed = m_gameSpeed;
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_rowNo = i;
+				goTop.transform.FindChild(GetShapeName(goTop)).GetComponent<ShapeBrain>().m_columnNo = j;
+				goTop.SetActive(true);
 				
-				goTwo.transform.position = new Vector3(offsetX + j * (scale + paddingX), -offsetY - i * (scale + paddingX), 0);
-				goTwo.transform.rotation = Quaternion.identity;
-				goTwo.transform.localScale = new Vector3(scale, scale, scale);
-				goTwo.transform.FindChild(GetShapeName(goTwo)).renderer.material.color = colorList[two[v]];
-				goTwo.transform.FindChild(GetShapeName(goTwo)).renderer.material.shader = Shader.Find("Diffuse");
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_uniqueNo = w++;
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_colorNo = two[v];
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_shapeType = 0;
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_direction = 1;
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_moveSpeed = m_gameSpeed;
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_rowNo = i;
-				goTwo.transform.FindChild(GetShapeName(goTwo)).GetComponent<ShapeBrain>().m_columnNo = j;
-				goTwo.SetActive(true);
+				goBottom.transform.position = new Vector3(offsetX + j * (scale + paddingX), -offsetY - i * (scale + paddingX), 0);
+				goBottom.transform.rotation = Quaternion.identity;
+				goBottom.transform.localScale = new Vector3(scale, scale, scale);
+				goBottom.transform.FindChild(GetShapeName(goBottom)).renderer.material.color = colorList[bottomColorNos[v]];
+				goBottom.transform.FindChild(GetShapeName(goBottom)).renderer.material.shader = Shader.Find("Diffuse");
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_uniqueNo = w++;
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_colorNo = bottomColorNos[v];
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_shapeType = 0;
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_direction = 1;
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_moveSpeed = m_gameSpeed;
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_rowNo = i;
+				goBottom.transform.FindChild(GetShapeName(goBottom)).GetComponent<ShapeBrain>().m_columnNo = j;
+				goBottom.SetActive(true);
 				
 				v++;
 				
-				m_shapeList.Add(goOne);
-				m_shapeList.Add(goTwo);
+				m_shapeList.Add(goTop);
+				m_shapeList.Add(goBottom);
 			}
 		}
 	}
